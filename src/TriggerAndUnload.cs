@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TriggerAndUnload : MonoBehaviour
+{
+	[System.NonSerialized]
+	public static int pickcounter;
+}

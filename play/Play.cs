@@ -10,11 +10,14 @@ using UnityEngine;
 public class Play
 {
 	public const int mission_level = 1;
-	public const string events = "events: pref NAME VALUE | start | tap | wait SECONDS | brake | release | jointbreak";
+	public const string events = "events: pref NAME VALUE | start | tap | wait SECONDS | brake | release | jointbreak | unload";
 
 	public GameManager manager;
 	public HandbrakeBtn handbrake;
 	public CarControl car;
+	public Collider tractor;
+	public TriggerAndUnload[] zones;
+	int next_zone;
 	HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 	Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
 
@@ -67,6 +70,9 @@ public class Play
 		manager.pointer = obj("Pointer");
 		manager.smoothfollow = obj("Camera").AddComponent<CamSmoothFollow>();
 		car = manager.TractorObj.AddComponent<CarControl>();
+		tractor = manager.TractorObj.AddComponent<Collider>();
+		zones = new[] { obj("UnloadZone0").AddComponent<TriggerAndUnload>(), obj("UnloadZone1").AddComponent<TriggerAndUnload>() };
+		next_zone = 0;
 		handbrake = obj("Handbrake").AddComponent<HandbrakeBtn>();
 		handbrake.handbrakeBtn = handbrake.gameObject.AddComponent<GUITexture>();
 		handbrake.Btn_type = "handbrake";
@@ -150,12 +156,16 @@ public class Play
 				manager.JointBrake = true;
 				frame();
 				break;
+			case "unload":
+				zones[next_zone++ % zones.Length].gameObject.SendMessage("OnTriggerEnter", tractor);
+				frame();
+				break;
 			default:
 				return events;
 		}
 		return string.Format(CultureInfo.InvariantCulture,
-			"timer {0} | complete {1} | failed {2} | timeScale {3} | MissionClear {4} | motor {5} brake {6} handbrake {7} gear {8}",
-			manager.timer.text, manager.taskComp.active, manager.taskFail.active, Time.timeScale, PlayerPrefs.GetInt("MissionClear"),
+			"timer {0} | complete {1} | failed {2} | timeScale {3} | MissionClear {4} | checkPoint {5} | motor {6} brake {7} handbrake {8} gear {9}",
+			manager.timer.text, manager.taskComp.active, manager.taskFail.active, Time.timeScale, PlayerPrefs.GetInt("MissionClear"), GameManager.checkPoint,
 			car.motorInput, car.brakeInput, car.handbrakeInput, car.gearInput);
 	}
 }

@@ -52,9 +52,9 @@ public class MissionTests
 	[Theory]
 	[InlineData("wait 241")]
 	[InlineData("jointbreak")]
-	public void running_out_of_time_or_breaking_the_joint_fails(string failure)
+	public void running_out_of_time_or_breaking_the_joint_fails_and_unloading_then_finishes_nothing(string failure)
 	{
-		Play p = play("pref level 2", "start", "tap", failure, "wait 0.02");
+		Play p = play("pref level 2", "start", "tap", failure, "wait 0.02", "unload", "unload");
 		GameManager m = p.manager;
 		Assert.True(m.taskFail.active);
 		Assert.False(m.taskComp.active);
@@ -64,6 +64,25 @@ public class MissionTests
 		Assert.All(m.missions, o => Assert.False(o.active));
 		Assert.Equal(0.001f, Time.timeScale);
 		Assert.Equal("00 : 00", m.timer.text);
+	}
+
+	[Fact]
+	public void unloading_in_time_finishes_the_mission()
+	{
+		TriggerAndUnload.pickcounter = 0;
+		PlayerPrefs.SetInt("MissionClear", 0);
+		Play p = play("pref level 0", "start", "tap", "wait 5", "unload");
+		Assert.True(p.manager.taskComp.active);
+		Assert.False(p.manager.pointer.active);
+		Assert.Equal(1, PlayerPrefs.GetInt("MissionClear"));
+		Assert.Equal(0, GameManager.checkPoint);
+		Assert.Equal(0, TriggerAndUnload.pickcounter);
+		Assert.Equal(0.01f, Time.timeScale);
+
+		p = play("pref level 2", "start", "tap", "unload");
+		Assert.False(p.manager.taskComp.active);
+		p.handle("unload");
+		Assert.True(p.manager.taskComp.active);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ using UnityEngine;
 public class Play
 {
 	public const int mission_level = 1;
-	public const string events = "events: pref NAME VALUE | start | tap | wait SECONDS | brake | release | jointbreak | unload";
+	public const string events = "events: pref NAME VALUE | start | tap | wait SECONDS | brake | release | jointbreak | unload | touch X Y";
 
 	public GameManager manager;
 	public HandbrakeBtn handbrake;
@@ -18,6 +18,7 @@ public class Play
 	public Collider tractor;
 	public TriggerAndUnload[] zones;
 	int next_zone;
+	public string scene_asked = "none";
 	HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 	Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
 
@@ -79,6 +80,29 @@ public class Play
 		handbrake.normalBtn = new Texture2D();
 		handbrake.SelectBtn = new Texture2D();
 		handbrake.carcontrol = car;
+		obj("UnityShowAds").AddComponent<UnityShowAds>();
+		screen(manager.taskComp);
+		screen(manager.taskFail);
+	}
+
+	void screen(GameObject o)
+	{
+		GameOver s = o.AddComponent<GameOver>();
+		o.AddComponent<AudioSource>();
+		s.button_click = new AudioClip();
+		s.bg_Music = manager.bg_Music;
+		s.rePlay = button(o.name + "Replay", 100, out s.rePlaySelectors);
+		s.quit = button(o.name + "Quit", 250, out s.quitSelectors);
+		s.home = button(o.name + "Home", 400, out s.homeSelectors);
+	}
+
+	static GUITexture button(string name, float x, out Texture2D[] selectors)
+	{
+		GUITexture b = obj(name).AddComponent<GUITexture>();
+		b.pixelInset = new Rect(x, 100, 100, 50);
+		selectors = new[] { new Texture2D(), new Texture2D() };
+		b.texture = selectors[0];
+		return b;
 	}
 
 	void load()
@@ -122,12 +146,30 @@ public class Play
 				resume(routine);
 		Input.button_down = -1;
 		Input.touches = new Touch[0];
+		object asked = Application.requested;
+		Application.requested = null;
+		if (asked == null)
+			return;
+		scene_asked = asked.ToString();
+		if (asked.Equals(mission_level))
+			load();
+		else
+		{
+			GameObject.scene.Clear();
+			waiting.Clear();
+			Console.WriteLine(asked + " is not part of play: start loads a mission again");
+		}
+	}
+
+	static bool number(string text, out float value)
+	{
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 	}
 
 	public string handle(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		float seconds;
+		float seconds, x, y;
 		switch (w.Length == 0 ? "" : w[0])
 		{
 			case "pref" when w.Length == 3 && int.TryParse(w[2], out int value):
@@ -140,7 +182,7 @@ public class Play
 				Input.button_down = 0;
 				frame();
 				break;
-			case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds):
+			case "wait" when w.Length == 2 && number(w[1], out seconds):
 				for (int f = (int)Math.Round(seconds / 0.02f); f > 0; f--)
 					frame();
 				break;
@@ -160,12 +202,19 @@ public class Play
 				zones[next_zone++ % zones.Length].gameObject.SendMessage("OnTriggerEnter", tractor);
 				frame();
 				break;
+			case "touch" when w.Length == 3 && number(w[1], out x) && number(w[2], out y):
+				foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+				{
+					Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, y) } };
+					frame();
+				}
+				break;
 			default:
 				return events;
 		}
 		return string.Format(CultureInfo.InvariantCulture,
-			"timer {0} | complete {1} | failed {2} | timeScale {3} | MissionClear {4} | checkPoint {5} | motor {6} brake {7} handbrake {8} gear {9}",
+			"timer {0} | complete {1} | failed {2} | timeScale {3} | MissionClear {4} | checkPoint {5} | motor {6} brake {7} handbrake {8} gear {9} | scene {10}",
 			manager.timer.text, manager.taskComp.active, manager.taskFail.active, Time.timeScale, PlayerPrefs.GetInt("MissionClear"), GameManager.checkPoint,
-			car.motorInput, car.brakeInput, car.handbrakeInput, car.gearInput);
+			car.motorInput, car.brakeInput, car.handbrakeInput, car.gearInput, scene_asked);
 	}
 }

@@ -50,10 +50,17 @@ namespace UnityEngine
 
 		public GameObject(string name) { this.name = name; scene.Add(this); }
 
+		/// <summary>Turning from inactive to active calls OnEnable on the object's scripts.</summary>
 		public bool active
 		{
 			get { return is_active; }
-			set { is_active = value; }
+			set
+			{
+				bool turned_on = value && !is_active;
+				is_active = value;
+				if (turned_on)
+					SendMessage("OnEnable");
+			}
 		}
 
 		public void SetActive(bool value) { active = value; }

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -110,5 +112,77 @@ public class MissionTests
 		Assert.Equal(new float[] { 0, 0, 0 }, new[] { p.car.motorInput, p.car.brakeInput, p.car.handbrakeInput });
 		Assert.Equal(1, p.car.gearInput);
 		Assert.Same(p.handbrake.normalBtn, p.handbrake.handbrakeBtn.texture);
+	}
+
+	[Fact]
+	public void the_failed_screen_asks_for_one_ad_however_long_it_shows()
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			play("pref level 2", "start", "tap", "jointbreak", "wait 1");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Single(output.ToString().Split('\n'), l => l.Contains("ad would show"));
+	}
+
+	[Theory]
+	[InlineData(0, 1, true)]
+	[InlineData(1, 0, false)]
+	public void the_end_screen_sets_sound_and_then_freezes_time(int sound, float volume, bool playing)
+	{
+		PlayerPrefs.SetInt("MusicON", 0);
+		PlayerPrefs.SetInt("Sound", sound);
+		Play p = play("pref level 0", "start", "tap", "unload");
+		Assert.False(p.manager.bg_Music.active);
+		Assert.Equal(volume, AudioListener.volume);
+		Assert.Equal(playing, p.manager.taskComp.GetComponent<AudioSource>().isPlaying);
+		p.handle("wait 240");
+		Assert.Equal(0.01f, Time.timeScale);
+		p.handle("wait 20");
+		Assert.Equal(0.001f, Time.timeScale);
+	}
+
+	static void touch(Play p, TouchPhase phase, float x)
+	{
+		Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, 125) } };
+		p.frame();
+	}
+
+	[Fact]
+	public void replay_shows_its_pressed_texture_and_starts_the_mission_again()
+	{
+		Play p = play("pref level 2", "start", "tap", "touch 150 125");
+		Assert.Equal("none", p.scene_asked);
+		GameOver s = p.manager.taskFail.GetComponent<GameOver>();
+		p.handle("jointbreak");
+		touch(p, TouchPhase.Began, 150);
+		Assert.Same(s.rePlaySelectors[1], s.rePlay.texture);
+		touch(p, TouchPhase.Ended, 0);
+		Assert.Equal("none", p.scene_asked);
+		Assert.Same(s.rePlaySelectors[0], s.rePlay.texture);
+		touch(p, TouchPhase.Began, 300);
+		Assert.Same(s.quitSelectors[1], s.quit.texture);
+		touch(p, TouchPhase.Ended, 150);
+		Assert.Same(s.quitSelectors[0], s.quit.texture);
+		Assert.Equal("1", p.scene_asked);
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(240, p.manager.completionTime);
+		Assert.False(p.manager.taskFail.active);
+	}
+
+	[Theory]
+	[InlineData("touch 300 125")]
+	[InlineData("touch 450 125")]
+	public void quit_and_home_ask_for_the_main_menu(string button)
+	{
+		Play p = play("pref level 2", "start", "tap", "jointbreak", button);
+		Assert.Equal("MainMenuHill", p.scene_asked);
+		Assert.Equal(1, Time.timeScale);
 	}
 }

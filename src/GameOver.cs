@@ -75,6 +75,12 @@ public class GameOver : MonoBehaviour
 						audio.PlayOneShot(button_click);
 						quit.texture = quitSelectors[1];
 					}
+					else if(home.HitTest(touch.position))
+					{
+						if(PlayerPrefs.GetInt("Sound") == 0)
+						audio.PlayOneShot(button_click);
+						home.texture = homeSelectors[1];
+					}
 					
 				}
 				else if(touch.phase == TouchPhase.Ended)

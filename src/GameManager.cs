@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
 	public static int checkPoint = 7;
 	[System.NonSerialized]
 	public static int i;
-	private object mission_Status;
+	private int mission_Status;
 	
 	
 	
@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
 		mission_Status = PlayerPrefs.GetInt("level");
 		Debug.Log(mission_Status);
 		
-		switch((int)mission_Status)
+		switch(mission_Status)
 		{
 			case 0:
 				missions[0].active = true;
@@ -267,7 +267,7 @@ public class GameManager : MonoBehaviour
 			missions[i].active = false;
 		}
 		
-		switch((int)mission_Status)
+		switch(mission_Status)
 		{
 			case 0:
 					// Missions 0 and 1 finish at checkpoint 1, and missions 2 to 9 finish at
@@ -276,7 +276,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						// Resetting checkPoint right away keeps the completion from running again
 						// on the next frame and saving progress twice.
 						checkPoint = 0;
@@ -294,7 +294,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -310,7 +310,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -342,7 +342,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -358,7 +358,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -374,7 +374,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -390,7 +390,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -406,7 +406,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;
@@ -422,7 +422,7 @@ public class GameManager : MonoBehaviour
 					{
 						taskComp.active = true;
 						pointer.active = false;
-						setPlayerprefValue((int)mission_Status);
+						setPlayerprefValue(mission_Status);
 						checkPoint = 0;
 						TriggerAndUnload.pickcounter=0;
 						Time.timeScale = 0.01f;

@@ -238,7 +238,7 @@ public class GameManager : MonoBehaviour
 			completionTime -= Time.deltaTime;
 		
 		// Minutes and seconds are truncated, so 125.7 seconds shows as "02 : 05".
-		timer.text = string.Format("{0:00} : {1:00}", ((int)(completionTime/60)), ((int)(completionTime%60)));
+		timer.text = string.Format("{0:00} : {1:00}", (int)(completionTime/60), (int)(completionTime%60));
 		
 		
 		
